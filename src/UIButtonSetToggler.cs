@@ -1,0 +1,64 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Swaps two button groups: the visible one slides down to y -200 while the other slides up to the
+/// origin.
+/// </summary>
+public class UIButtonSetToggler : MonoBehaviour {
+
+	public GameObject set1;
+	public GameObject set2;
+	
+	private bool isToggling;
+
+	private Vector3 hiddenPosition = new Vector3(0, -200, 0);
+	private Vector3 shownPosition = Vector3.zero;
+
+	/// <summary>
+	/// Clicks made while a swap is running are ignored.
+	/// </summary>
+	public void ToggleButton(){
+		if(!isToggling)
+			StartCoroutine(TogglingButtons());
+	}
+
+	private IEnumerator Move(GameObject g, Vector3 position, float duration){
+		Vector3 currentPos = g.transform.localPosition;
+		float t = 0;
+		while (t < 1){
+			t += Time.deltaTime / duration;
+			g.transform.localPosition = Vector3.Lerp(currentPos,position,t);
+			yield return null;
+		}
+	}
+
+	IEnumerator TogglingButtons(){
+
+		isToggling = true;
+
+		if (set1.activeSelf) {
+			// The incoming set starts hidden below so it visibly slides into place.
+			set2.transform.localPosition = hiddenPosition;
+			set2.SetActive(true);
+
+			// Both moves run together; only the incoming one is awaited, and both last 0.2 s.
+			StartCoroutine(Move(set1, hiddenPosition, 0.2f));	
+			yield return StartCoroutine(Move(set2, shownPosition, 0.2f));
+			// The outgoing set is deactivated only after it is off-screen, so set1.activeSelf
+			// decides direction next time.
+			set1.SetActive(false);
+		} 
+		else {
+			set1.transform.localPosition = hiddenPosition;
+			set1.SetActive(true);
+
+			StartCoroutine(Move(set2, hiddenPosition, 0.2f));	
+			yield return StartCoroutine(Move(set1, shownPosition, 0.2f));
+			set2.SetActive(false);
+		}
+
+		isToggling = false;
+		yield return null;
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPurchasePageCurrency : MonoBehaviour
+{
+    static UIPurchasePageCurrency Instance;
+    public Text currencyText;
+    public Animator notEnoughCurrency;
+
+    void Awake()
+    {
+        if (Instance == null)
+        {
+            Instance = this;
+        }
+    }
+
+    /// <summary>
+    /// Does nothing when no purchase page is open.
+    /// </summary>
+    public static void UpdateCurrency(int currency)
+    {
+		if (Instance != null) {
+			Instance.currencyText.text = currency.ToString();
+		}
+    }
+
+    /// <summary>
+    /// Plays a sound and fires the animator trigger "TriggerNotEnoughCurrency", which must exist on
+    /// the controller.
+    /// </summary>
+    public static void NotEnoughCurrency()
+    {
+		if (Instance != null) {
+			SoundManager.Instance.PlaySound (SoundManager.Instance.notEnoughRuby);
+			Instance.notEnoughCurrency.SetTrigger ("TriggerNotEnoughCurrency");
+		}
+    }
+}
