@@ -1,5 +1,3 @@
-using __Lib.Store;
-using __NorveVel__.AnimationFramwork;
 using System;
 using System.Collections;
 using System.Collections.Generic;

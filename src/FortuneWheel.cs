@@ -214,5 +214,7 @@ public class FortuneWheel : MonoBehaviour
 
     private void CloseResultPanel(System.Action<bool> isClosed)
     {
+        UIResultPanel.gameObject.SetActive(false);
+        isClosed(true);
     }
 }

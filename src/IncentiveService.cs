@@ -30,6 +30,19 @@ public class IncentiveService : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The menu page hides only once this calls back; UI.Hide waits for it.
+    /// </summary>
+    void OnUIDisabling(System.Action<bool> isFinished)
+    {
+        isFinished(true);
+    }
+
+    void OnUIEnable()
+    {
+        CheckToShowOffer();
+    }
+
     public void CheckToShowOffer()
     {
         watchAdButton.SetActive(false);

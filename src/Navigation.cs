@@ -82,10 +82,10 @@ public class Navigation : MonoBehaviour {
         else if (UI.Instance.currentActivePage.name == UI.Instance.menuPrefab.name &&
             SceneManager.GetActiveScene().buildIndex == 0) {
 
-            // automateClose is false, so the quit prompt stays open until the player answers.
+            // isToReload is false, so closing the quit prompt does not reload the scene.
             Notification.Instance.OpenPopUp(Localize.Instance.GetTextValue(GetMemberName(() => Messages.exit)),
                 Localize.Instance.GetTextValue(GetMemberName(() => Messages.quit_game)),
-                Notification.TYPE.EXIT, automateClose: false);
+                Notification.TYPE.EXIT, isToReload: false);
         }
         else if (UI.Instance.currentActivePage.name != UI.Instance.gamePlayPrefab.name &&
            !(UI.Instance.currentActivePage.name == UI.Instance.menuPrefab.name ||

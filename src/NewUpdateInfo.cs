@@ -32,8 +32,9 @@ public class NewUpdateInfo:MonoBehaviour {
 	}
 
 	public void CloseUpdateInfo(){
-		// Only clears the flag; the panel stays active.
+		// Clears the flag at once; the panel hides after a short delay.
 		isOpen = false;
+		StartCoroutine(_CloseAll(0.2f));
 	}
 
 	IEnumerator _CloseAll(float duration){

@@ -87,6 +87,12 @@ public class UIButton : MonoBehaviour
         Store.Buy(".removead");
     }
 
+    public void BuyRubies()
+    {
+        SoundManager.Instance.PlaySound(SoundManager.Instance.button);
+        Store.Buy(".1000rubies");
+    }
+
     public void Restore()
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);

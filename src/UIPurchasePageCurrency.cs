@@ -16,6 +16,16 @@ public class UIPurchasePageCurrency : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows the balance once the page is up, and hides the loading panel that UIButton.Purchase leaves
+    /// up.
+    /// </summary>
+    void OnUIEnable()
+    {
+        UpdateCurrency(Store.GetBalance("vc"));
+        UI.Instance.HideLoadingPanel();
+    }
+
+    /// <summary>
     /// Does nothing when no purchase page is open.
     /// </summary>
     public static void UpdateCurrency(int currency)

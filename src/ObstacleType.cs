@@ -1,0 +1,6 @@
+public enum ObstacleType
+{
+    ZIG_ZAG,
+    ZIG_ZAG_2,
+    RANDOM_ROTATION
+}

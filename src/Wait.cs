@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Wait
+{
+    public static readonly WaitForSeconds one = new WaitForSeconds(1f);
+}
