@@ -54,10 +54,13 @@ public class Session
 
     public string Page { get { return UI.Instance.currentActivePage.name; } }
 
+    /// <summary>The pop-up covers the page while its canvas is up; a scene reload can leave Notification.isOpened set without it.</summary>
+    static bool PopUpShown { get { return Notification.isOpened && Notification.Instance.canvas.activeInHierarchy; } }
+
     /// <summary>The buttons a player can press: an open pop-up or notice covers the page; the store's shelf shows with its page.</summary>
     public IEnumerable<Button> Buttons()
     {
-        GameObject shown = Notification.isOpened ? Notification.Instance.canvas : NewUpdateInfo.isOpen ? NewUpdateInfo.Instance.UpdateInfo : UI.Instance.currentActivePage;
+        GameObject shown = PopUpShown ? Notification.Instance.canvas : NewUpdateInfo.isOpen ? NewUpdateInfo.Instance.UpdateInfo : UI.Instance.currentActivePage;
         IEnumerable<Button> buttons = Under(shown).Select(go => go.GetComponent<Button>()).Where(b => b != null);
         return shown.name == UI.Instance.purchasePrefab.name ? buttons.Concat(PurchaseManager.Insatnce.items.Select(i => i.GetComponent<Button>())) : buttons;
     }
@@ -88,7 +91,7 @@ public class Session
             screen.Append("-- update notice --\n");
             Describe(NewUpdateInfo.Instance.UpdateInfo, screen);
         }
-        if (Notification.isOpened)
+        if (PopUpShown)
         {
             screen.Append("-- pop-up --\n");
             Describe(Notification.Instance.canvas, screen);

@@ -112,15 +112,9 @@ namespace UnityEngine
                 wb = Mathf.Sin(t * theta) / sin;
             }
             var q = new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+            // Between two zero (default) quaternions there is no rotation: the identity.
             float n = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-        }
-
-        /// <summary>The angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Mathf.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w);
-            return (float)System.Math.Acos(Mathf.Min(dot, 1)) * 2 * Mathf.Rad2Deg;
+            return n < 1e-6f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
     }
 
