@@ -1,0 +1,196 @@
+using System;
+using System.Linq;
+using GoogleMobileAds.Api;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Rubies in and out: the two wheels, the character store, the offers, the market and restore.</summary>
+public class StoreTests : GameTest
+{
+    [Fact]
+    public void TheFreeWheelSpinsAndPaysTheValueItStopsOn()
+    {
+        Click("Close");
+        Click("Fortune");
+        Click("Rotate");
+        Assert.DoesNotContain("Rotate", Screen());
+        game.Wait(8);
+        string screen = Screen();
+        Assert.Contains("Description: YOU WON | RubyCount: " + Store.GetBalance("vc"), screen);
+        Assert.Contains("buttons: Rotate, WatchAd, Spin, Back", screen);
+        Assert.True(Store.GetBalance("vc") >= 5);
+    }
+
+    [Fact]
+    public void TheWheelOffersAVideoOnlyWhenOneIsReadyAndAdsAreNotRemoved()
+    {
+        Store.Give(".removead", 1);
+        Click("Close");
+        Click("Fortune");
+        Assert.DoesNotContain("WatchAd", Screen());
+
+        Restart(() => AppLovin.fill = AdRequest.fill = false);
+        Click("Fortune");
+        Assert.DoesNotContain("WatchAd", Screen());
+    }
+
+    [Fact]
+    public void WatchingAVideoGivesTwentyFiveRubies()
+    {
+        Click("Close");
+        Click("Fortune");
+        Click("WatchAd");
+        string screen = Screen();
+        Assert.Contains("Description: YOU WON | RubyCount: 25", screen);
+        Assert.Contains("[ads] video shown", screen);
+        Assert.Equal(25, Store.GetBalance("vc"));
+    }
+
+    [Fact]
+    public void ThePaidWheelTakesAHundredRubiesPaysItsCellAndSpinsAgain()
+    {
+        Click("Close");
+        Store.Give("vc", 99);
+        Click("Fortune");
+        Click("Spin");
+        Assert.Contains("[animation] NotEnough: isTrigger", Screen());
+        Assert.Equal(99, Store.GetBalance("vc"));
+
+        Store.Give("vc", 101);
+        Click("Spin");
+        Assert.Contains("Balance: 100", Screen());
+        game.Wait(10);
+        int won = Store.GetBalance("vc") - 100;
+        string screen = Screen();
+        Assert.Contains("Result: " + won, screen);
+        Assert.Contains("[analytics] fortune_wheel_ended " + won, screen);
+
+        Store.Take("vc", Store.GetBalance("vc") - 100);
+        Click("SpinAgain");
+        Assert.False(FortuneWheel.Instance.UIResultPanel.gameObject.activeSelf);
+        Assert.Equal(0, Store.GetBalance("vc"));
+        game.Wait(10);
+        Store.Take("vc", Store.GetBalance("vc"));
+        Click("SpinAgain");
+        Assert.Contains("[animation] NotEnough: isTrigger", Screen());
+    }
+
+    [Fact]
+    public void TheStoreSellsLockedCharactersForAHundredRubiesAndEquipsOwnedOnes()
+    {
+        Click("Close");
+        Click("Purchase");
+        Click("char1");
+        string screen = Screen();
+        Assert.Contains("[animation] NotEnough: TriggerNotEnoughCurrency", screen);
+        Assert.Contains("shelf: char0 (selected) char1 (locked) char2 (locked) char3 (locked)", screen);
+
+        Store.Give("vc", 150);
+        Click("char1");
+        Assert.Contains("Balance: 50", Screen());
+        Assert.Contains("shelf: char0 char1 (selected) char2 (locked)", Screen());
+        Assert.True(PlayerView.Instance.isCharacter);
+        Click("char0");
+        Assert.Contains("Balance: 50", Screen());
+        Assert.Contains("char0 (selected) char1 char2 (locked)", Screen());
+        Click("char1");
+
+        Restart();
+        Click("Purchase");
+        Assert.Contains("char0 char1 (selected)", Screen());
+    }
+
+    [Fact]
+    public void ThePreviewTurnsTheSelectedCharacter()
+    {
+        Transform character = CharacterRotation.Instance.characterTransform;
+        Quaternion before = character.rotation;
+        game.Wait(0.9f);
+        Assert.Equal(Quaternion.Euler(0, 90, 0) * before, character.rotation, (a, b) => Math.Abs(a.x - b.x) + Math.Abs(a.y - b.y) + Math.Abs(a.w - b.w) < 0.01f);
+    }
+
+    [Fact]
+    public void WithAHundredRubiesTheMenuOffersARandomCharacter()
+    {
+        Click("Close");
+        Assert.DoesNotContain("UnlockCharacter", Screen());
+        Store.Give("vc", 100);
+        Click("UnlockCharacter");
+        string screen = Screen();
+        Assert.Contains("Description: UNLOCKED! | Character: (char", screen);
+        Assert.Equal(0, Store.GetBalance("vc"));
+        Assert.Equal(2, new[] { "char0", "char1", "char2", "char3" }.Count(Store.IsPurchased));
+        Assert.DoesNotContain("UnlockCharacter", screen);
+    }
+
+    [Fact]
+    public void TheFreeGiftIsOfferedTheFirstTimeThenEverySixHours()
+    {
+        Click("Close");
+        Click("FreeGift");
+        Assert.Contains("RubyCount: 25", Screen());
+        Assert.Equal(25, Store.GetBalance("vc"));
+        Assert.DoesNotContain("FreeGift", Screen());
+
+        SaveOfferTime(DateTime.Now.AddHours(-5.9));
+        Restart();
+        Assert.DoesNotContain("FreeGift", Screen());
+        SaveOfferTime(DateTime.Now.AddHours(-6));
+        Restart();
+        Assert.Contains("FreeGift", Screen());
+    }
+
+    static void SaveOfferTime(DateTime time)
+    {
+        PlayerPrefs.SetString("DAILY_OFFER_TIME", time.Year + "_" + time.Month + "_" + time.Day + "_" + time.Hour + "_" + time.Minute + "_" + time.Second);
+    }
+
+    [Fact]
+    public void UnpaidMarketPurchasesEndInAnErrorPopUp()
+    {
+        Click("Close");
+        Click("Toggle");
+        Click("RemoveAd");
+        Assert.Contains("Title: OOPS! | Description: There was a problem during purchase! Please try again.", Screen());
+        Click("Ok");
+        Click("Purchase");
+        Click("BuyRubies");
+        Assert.Contains("[billing] purchase .1000rubies: not paid", Screen());
+        Assert.False(Store.IsPurchased(".removead"));
+        Assert.Equal(0, Store.GetBalance("vc"));
+    }
+
+    [Fact]
+    public void PaidMarketPurchasesRemoveTheAdsAndGiveAThousandRubies()
+    {
+        Market.answersPaid = true;
+        Click("Close");
+        Click("Toggle");
+        Click("RemoveAd");
+        string screen = Screen();
+        Assert.Contains("Description: Removed all ADS!!", screen);
+        Assert.Contains("[ads] banner hidden", screen);
+        Assert.DoesNotContain("RemoveAd", screen);
+        Click("Ok");
+        Click("Purchase");
+        Click("BuyRubies");
+        Assert.Contains("Description: Successfully Purchased", Screen());
+        Assert.Equal(1000, Store.GetBalance("vc"));
+    }
+
+    [Fact]
+    public void RestoreGivesBackWhatTheMarketWasPaidFor()
+    {
+        Market.answersPaid = true;
+        Click("Close");
+        Click("Toggle");
+        Click("RemoveAd");
+        Click("Ok");
+        StoreInventory.TakeItem(".removead", 1);
+        Click("Purchase");
+        Click("Restore");
+        Assert.Contains("Description: Restored all items!", Screen());
+        Assert.True(Store.IsPurchased(".removead"));
+    }
+}
