@@ -157,15 +157,7 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go == null) return;
-            if (obj is Component component)
-            {
-                if (component is MonoBehaviour behaviour && behaviour.isActiveAndEnabled) Call(behaviour, "OnDisable");
-                component.destroyed = true;
-                go.components.Remove(component);
-                return;
-            }
+            var go = (GameObject)obj;
             if (go.destroyed) return;
             Deactivate(Subtree(go));
             var all = new List<GameObject> { go };
