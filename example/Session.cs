@@ -86,7 +86,7 @@ public class Session
         if (Page == UI.Instance.purchasePrefab.name)
             screen.Append("  shelf:" + string.Concat(PurchaseManager.Insatnce.items.Select(i => " " + i.name +
                 (i.locker.activeSelf ? " (locked)" : "") + (CharacterRotation.Instance.characterTransform == i.characterRotationT ? " (selected)" : ""))) + "\n");
-        if (NewUpdateInfo.isOpen)
+        if (NewUpdateInfo.Instance.UpdateInfo.activeInHierarchy)
         {
             screen.Append("-- update notice --\n");
             Describe(NewUpdateInfo.Instance.UpdateInfo, screen);

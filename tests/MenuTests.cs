@@ -19,6 +19,7 @@ public class MenuTests : GameTest
 
         Restart();
         Assert.DoesNotContain("update notice", Screen());
+        Assert.False(NewUpdateInfo.Instance.UpdateInfo.activeSelf);
     }
 
     [Fact]
@@ -116,6 +117,7 @@ public class MenuTests : GameTest
         Assert.DoesNotContain("Leaderboard", Screen());
         Click("Toggle");
         Assert.Contains("Toggle, Leaderboard, Achievement, Share [SHARE], Like", Screen());
+        Assert.DoesNotContain("Language", Screen());
     }
 
     [Fact]
@@ -125,8 +127,9 @@ public class MenuTests : GameTest
         Click("Leaderboard");
         Assert.Contains("> [social] signed in\n  > [social] leaderboard shown", Screen());
         Click("Achievement");
-        Assert.Contains("> [social] achievements shown", Screen());
-        Assert.DoesNotContain("signed in", Screen());
+        string screen = Screen();
+        Assert.Contains("> [social] achievements shown", screen);
+        Assert.DoesNotContain("signed in", screen);
     }
 
     [Fact]
@@ -141,15 +144,14 @@ public class MenuTests : GameTest
     public void ShareAsksForTheStoragePermissionOnceThenSharesWithAScreenshot()
     {
         Click("Close");
+        Screen();
         Click("Share");
         string screen = Screen();
         Assert.Contains("[device] granted android.permission.WRITE_EXTERNAL_STORAGE", screen);
         Assert.Contains("[share] #BumbleUP | #BumbleUP is so much FUN!!!Download this amazing game! https://download.example/game | " + dataPath + "/screenshot.png", screen);
         Assert.True(System.IO.File.Exists(dataPath + "/screenshot.png"));
         Click("Share");
-        screen = Screen();
-        Assert.DoesNotContain("granted", screen);
-        Assert.Contains("[share] #BumbleUP", screen);
+        Assert.Equal(screen.Replace("  > [device] granted android.permission.WRITE_EXTERNAL_STORAGE\n", ""), Screen());
     }
 
     [Fact]
@@ -186,5 +188,9 @@ public class MenuTests : GameTest
         game.Wait(31);
         DieOnSpike();
         Assert.Contains("[ads] interstitial shown", Screen());
+        Click("Replay");
+        game.Wait(20);
+        DieOnSpike();
+        Assert.DoesNotContain("interstitial", Screen());
     }
 }

@@ -33,13 +33,17 @@ public class RoundTests : GameTest
         Assert.False(ruby.activeSelf);
         Assert.Equal(1, Store.GetBalance("vc"));
         Assert.True(RubyTextController.Instance.pool.GetComponentsInChildren<TextMesh>().Any(), "a +1 marker shows");
-        PutAhead(p => p.shieldObject, true);
+        GameObject shield = PutAhead(p => p.shieldObject, true);
         game.Tap(true);
         Assert.True(PlayerView.Instance.isInShieldMode);
-        PutAhead(p => p.powerObject);
+        Assert.False(shield.activeSelf);
+        GameObject power = PutAhead(p => p.powerObject);
         game.Tap(false);
         Assert.True(PlayerView.Instance.isInPowerMode);
-        game.Wait(5);
+        Assert.False(power.activeSelf);
+        game.Wait(4.5f);
+        Assert.True(PlayerView.Instance.isInPowerMode);
+        game.Wait(0.5f);
         Assert.False(PlayerView.Instance.isInPowerMode);
     }
 
@@ -125,6 +129,9 @@ public class RoundTests : GameTest
         Click("Revive");
         DieOnSpike();
         Assert.DoesNotContain("Revive", Screen());
+        Click("Replay");
+        DieOnSpike();
+        Assert.Contains("Revive", Screen());
 
         Store.Give(".removead", 1);
         Click("Replay");
@@ -143,6 +150,7 @@ public class RoundTests : GameTest
         DieOnSpike();
         Click("Bonus");
         Assert.True(UIGamePlay.Instance.GetComponentInChildren<Timer>() != null, "the timer runs in a bonus round");
+        Assert.All(GameManager.Instance.platformPool.GetComponentsInChildren<PlatformView>(), p => Assert.True(p.rubyObject.activeSelf));
         PutAhead(p => p.rubyObject);
         game.Tap(false);
         PutAhead(p => p.rubyObject);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GoogleMobileAds.Api;
 using Soomla.Store;
@@ -15,7 +16,10 @@ public class StoreTests : GameTest
         Click("Fortune");
         Click("Rotate");
         Assert.DoesNotContain("Rotate", Screen());
+        Assert.True(Fortune.Instance.GetComponentInChildren<Rigidbody>().angularVelocity.magnitude > 1, "the wheel spins");
         game.Wait(8);
+        Assert.Contains(Store.GetBalance("vc").ToString(), UnderHook(Fortune.Instance.transform.Find("Wheel/WheelParts"), Fortune.Instance.transform.Find("Hook").position)
+            .Select(part => part.Find("Value").GetComponent<SpriteRenderer>().sprite.name));
         string screen = Screen();
         Assert.Contains("Description: YOU WON | RubyCount: " + Store.GetBalance("vc"), screen);
         Assert.Contains("buttons: Rotate, WatchAd, Spin, Back", screen);
@@ -30,6 +34,7 @@ public class StoreTests : GameTest
         Click("Fortune");
         Assert.DoesNotContain("WatchAd", Screen());
 
+        Store.Take(".removead", 1);
         Restart(() => AppLovin.fill = AdRequest.fill = false);
         Click("Fortune");
         Assert.DoesNotContain("WatchAd", Screen());
@@ -60,8 +65,11 @@ public class StoreTests : GameTest
         Store.Give("vc", 101);
         Click("Spin");
         Assert.Contains("Balance: 100", Screen());
+        Assert.NotEqual(0, FortuneWheel.Instance.rb.angularVelocity);
         game.Wait(10);
         int won = Store.GetBalance("vc") - 100;
+        Vector3 hook = FortuneWheel.Instance.transform.TransformPoint(FortuneWheel.Instance.GetComponent<BoxCollider2D>().offset);
+        Assert.Contains(won, UnderHook(FortuneWheel.Instance.rb.transform, hook).Select(cell => (int)cell.GetComponent<FourtuneWheelPart>().value));
         string screen = Screen();
         Assert.Contains("Result: " + won, screen);
         Assert.Contains("[analytics] fortune_wheel_ended " + won, screen);
@@ -74,6 +82,12 @@ public class StoreTests : GameTest
         Store.Take("vc", Store.GetBalance("vc"));
         Click("SpinAgain");
         Assert.Contains("[animation] NotEnough: isTrigger", Screen());
+    }
+
+    /// <summary>The parts of a wheel that stopped touching its hook (each half a unit wide).</summary>
+    static IEnumerable<Transform> UnderHook(Transform parts, Vector3 hook)
+    {
+        return parts.Cast<Transform>().Where(part => Mathf.Abs(part.position.x - hook.x) < 0.5f && Mathf.Abs(part.position.y - hook.y) < 0.5f);
     }
 
     [Fact]
@@ -114,14 +128,17 @@ public class StoreTests : GameTest
     public void WithAHundredRubiesTheMenuOffersARandomCharacter()
     {
         Click("Close");
+        Store.Give("char1", 1);
+        Store.Give("char3", 1);
+        Store.Give("vc", 99);
         Assert.DoesNotContain("UnlockCharacter", Screen());
-        Store.Give("vc", 100);
+        Store.Give("vc", 1);
         Click("UnlockCharacter");
-        string screen = Screen();
-        Assert.Contains("Description: UNLOCKED! | Character: (char", screen);
+        Assert.Contains("Description: UNLOCKED! | Character: (char2)", Screen());
         Assert.Equal(0, Store.GetBalance("vc"));
-        Assert.Equal(2, new[] { "char0", "char1", "char2", "char3" }.Count(Store.IsPurchased));
-        Assert.DoesNotContain("UnlockCharacter", screen);
+        Assert.True(Store.IsPurchased("char2"));
+        Store.Give("vc", 100);
+        Assert.DoesNotContain("UnlockCharacter", Screen());
     }
 
     [Fact]
@@ -138,7 +155,10 @@ public class StoreTests : GameTest
         Assert.DoesNotContain("FreeGift", Screen());
         SaveOfferTime(DateTime.Now.AddHours(-6));
         Restart();
-        Assert.Contains("FreeGift", Screen());
+        Click("FreeGift");
+        Assert.Equal(50, Store.GetBalance("vc"));
+        Restart();
+        Assert.DoesNotContain("FreeGift", Screen());
     }
 
     static void SaveOfferTime(DateTime time)
@@ -157,6 +177,7 @@ public class StoreTests : GameTest
         Click("Purchase");
         Click("BuyRubies");
         Assert.Contains("[billing] purchase .1000rubies: not paid", Screen());
+        Assert.False(Notification.Instance.UIParentProgressBar.activeSelf);
         Assert.False(Store.IsPurchased(".removead"));
         Assert.Equal(0, Store.GetBalance("vc"));
     }
@@ -177,6 +198,12 @@ public class StoreTests : GameTest
         Click("BuyRubies");
         Assert.Contains("Description: Successfully Purchased", Screen());
         Assert.Equal(1000, Store.GetBalance("vc"));
+        Click("Ok");
+        Click("Back");
+        Click("Play");
+        game.Wait(31);
+        DieOnSpike();
+        Assert.DoesNotContain("[ads]", Screen());
     }
 
     [Fact]
