@@ -19,14 +19,9 @@ namespace Soomla.Store
 
     public abstract class VirtualItem
     {
-        public string Name;
         public string ID;
 
-        protected VirtualItem(string name, string itemId)
-        {
-            Name = name;
-            ID = itemId;
-        }
+        protected VirtualItem(string name, string itemId) { ID = itemId; }
     }
 
     public class VirtualCurrency : VirtualItem
@@ -39,13 +34,8 @@ namespace Soomla.Store
     public class PurchaseWithMarket : PurchaseType
     {
         public string ProductId;
-        public double Price;
 
-        public PurchaseWithMarket(string productId, double price)
-        {
-            ProductId = productId;
-            Price = price;
-        }
+        public PurchaseWithMarket(string productId, double price) { ProductId = productId; }
     }
 
     public class PurchaseWithVirtualItem : PurchaseType

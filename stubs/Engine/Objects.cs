@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject { get { return this; } }
-
         public GameObject(string name = "GameObject", params Type[] components)
         {
             this.name = name;
@@ -123,8 +121,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver); }
-
         public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options); }
@@ -147,8 +143,6 @@ namespace UnityEngine
 
         public override string name { get { return go.name; } set { go.name = value; } }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-
         public T GetComponent<T>() { return go.GetComponent<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
@@ -156,10 +150,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
         public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 
@@ -214,8 +204,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
-        public int childCount { get { return children.Count; } }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
@@ -257,8 +245,6 @@ namespace UnityEngine
             }
             Engine.ActiveChanged(gameObject, was, before);
         }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string path)
         {

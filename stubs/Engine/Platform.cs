@@ -22,7 +22,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float time { get { return (float)scaledTime; } }
 
         internal static void Advance(float dt)
         {
