@@ -10,14 +10,7 @@ public class Actions
 {
     public static IEnumerator MoveTo(GameObject gameObject, Vector3 localPosition, float duration)
     {
-        Vector3 startPosition = gameObject.transform.localPosition;
-        float t = 0;
-        while (t < 1)
-        {
-            t += Time.deltaTime / duration;
-            gameObject.transform.localPosition = Vector3.Lerp(startPosition, localPosition, t);
-            yield return null;
-        }
+        return UI.MoveTo(gameObject.transform, localPosition, duration);
     }
 
     public static IEnumerator FadeTo(Image image, float alpha, float duration)
