@@ -100,7 +100,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour behaviour in waiting)
                 {
                     behaviour.started = true;
-                    if (Call(behaviour, "Start") is IEnumerator routine) behaviour.StartCoroutine(routine);
+                    Call(behaviour, "Start");
                 }
             }
         }

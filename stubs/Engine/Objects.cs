@@ -52,8 +52,6 @@ namespace UnityEngine
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(transform);
             Engine.objects.Add(this);
-            foreach (Type type in components.Where(t => t != typeof(RectTransform)))
-                AddComponent(type);
         }
 
         public bool activeSelf { get { return active; } }
