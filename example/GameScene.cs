@@ -71,8 +71,8 @@ public static class GameScene
         menu.SetActive(true);
         ui.currentActivePage = menu;
 
-        Tiling tiling = Add<Tiling>(Go("Tiling"));
         GameManager gameManager = Add<GameManager>(Go("GameManager"));
+        Tiling tiling = Add<Tiling>(Go("Tiling"));
         gameManager.platformPool = Pool("PlatformPool", PlatformPrefab());
         ObstacleController obstacles = Add<ObstacleController>(Go("ObstacleController"));
         obstacles.pool = Pool("ObstaclePool", Enumerable.Range(0, 20).Select(ObstaclePrefab).ToArray());
@@ -153,6 +153,9 @@ public static class GameScene
         Label("tutorial", gamePlay.tutorialLeft.transform);
         gamePlay.tutorialRight = Go("TutorialRight", page.transform, false);
         Label("tap", gamePlay.tutorialRight.transform);
+        // Each hint's clip hands over to the other at its end.
+        foreach (GameObject hint in new[] { gamePlay.tutorialLeft, gamePlay.tutorialRight })
+            Clip(Add<AnimationEvents>(hint), 1, 1, "SwitchTutorial");
         GameObject timer = Go("Timer", page.transform, false);
         Add<Timer>(timer).loadingBar = Img("Bar", timer.transform);
         return page;
@@ -172,6 +175,9 @@ public static class GameScene
         Btn("Home", page.transform, buttons.Home);
         gameOver.reviveButton = Btn("Revive", page.transform, buttons.Revive);
         gameOver.bonusButton = Btn("Bonus", page.transform, buttons.BonusRound);
+        // GameManager.OnGameOverShowed shows the offers that apply.
+        gameOver.reviveButton.SetActive(false);
+        gameOver.bonusButton.SetActive(false);
         Label("share", Btn("Share", page.transform, buttons.Share).transform);
         Btn("Leaderboard", page.transform, buttons.Leaderboard);
         return page;
@@ -328,7 +334,8 @@ public static class GameScene
         view.bladeObject = Item("Blade", platform);
         Add<Blade>(view.bladeObject).source = Add<AudioSource>(view.bladeObject);
         view.spikeObject = Item("Spike", platform);
-        Add<AnimationEvents>(view.spikeObject);
+        // The spike rises 0.4 s into its 1.5 s clip.
+        Clip(Add<AnimationEvents>(view.spikeObject), 1.5f, 0.4f, "PlaySpikeSound");
         view.laserObject = Item("Laser", platform);
         Laser laser = Add<Laser>(view.laserObject);
         laser.boxCollider = view.laserObject.GetComponent<BoxCollider>();
@@ -438,6 +445,14 @@ public static class GameScene
     }
 
     static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+    /// <summary>Gives the object an animator whose looping clip calls functionName at time.</summary>
+    static void Clip(Component owner, float length, float time, string functionName)
+    {
+        Animator animator = Add<Animator>(owner.gameObject);
+        animator.clipLength = length;
+        animator.events = new[] { new AnimationEvent { time = time, functionName = functionName } };
+    }
 
     static void Box(GameObject go, float size, bool isTrigger)
     {

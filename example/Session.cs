@@ -54,8 +54,8 @@ public class Session
 
     public string Page { get { return UI.Instance.currentActivePage.name; } }
 
-    /// <summary>The pop-up covers the page while its canvas is up; a scene reload can leave Notification.isOpened set without it.</summary>
-    static bool PopUpShown { get { return Notification.isOpened && Notification.Instance.canvas.activeInHierarchy; } }
+    /// <summary>The pop-up covers the page while it is open.</summary>
+    static bool PopUpShown { get { return Notification.isOpened; } }
 
     /// <summary>The buttons a player can press: an open pop-up or notice covers the page; the store's shelf shows with its page.</summary>
     public IEnumerable<Button> Buttons()
@@ -75,7 +75,7 @@ public class Session
             screen.Append("  world: player on stair " + Mathf.Round(player.z) + ", lane " + Mathf.Round(player.x) +
                 (PlayerView.Instance.isInShieldMode ? ", shield" : "") + (PlayerView.Instance.isInPowerMode ? ", power" : "") +
                 "; camera at height " + CameraView.mainCamera.transform.position.y.ToString("0.0") + "\n  obstacles:" +
-                string.Concat(ObstacleController.Instance.obstacleList.Select(o => " " + o.mesh.transform.position)) + "\n  stairs ahead:");
+                string.Concat(ObstacleController.Instance.obstacleList.SelectMany(o => o.GetComponentsInChildren<Collider>()).Select(c => " " + c.name + " " + c.transform.position)) + "\n  stairs ahead:");
             foreach (PlatformView stair in GameManager.Instance.platformPool.GetComponentsInChildren<PlatformView>()
                 .Where(p => GameManager.Instance.platformPool.ActiveSelfInScope(p.gameObject) && p.transform.position.z > player.z - 0.5f && p.transform.position.z < player.z + 4)
                 .OrderBy(p => p.transform.position.z))

@@ -52,6 +52,7 @@ public class Notification : MonoBehaviour
         {
             Instance = this;
         }
+        isOpened = false;
         isNotificationZoomBusy = false;
         isNotificationFadeBusy = false;
 		timeToShowWow = false;

@@ -65,6 +65,7 @@ public class PurchaseManager : MonoBehaviour
         ItemInfo unlocked = locked[Random.Range(0, locked.Count)];
         Store.Buy(GetItemId(unlocked));
         UpdateLockers();
+        IncentiveService.Instance.CheckToShowOffer();
         return unlocked;
     }
 

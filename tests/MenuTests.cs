@@ -56,11 +56,16 @@ public class MenuTests : GameTest
     [Fact]
     public void TheSoundButtonTurnsTheSoundOffAndOnWithItsIcon()
     {
-        Click("Close");
-        Click("Toggle");
+        Play();
+        game.Tap(false);
+        Click("Pause");
         Click("Sound");
-        Assert.Contains("Sound [(sound_off)]", Screen());
         Assert.False(SoundManager.isSound);
+        Assert.False(SoundManager.Instance.bgSound.isPlaying, "the music stops in the round");
+        Click("Home");
+        game.Wait(1);
+        Click("Toggle");
+        Assert.Contains("Sound [(sound_off)]", Screen());
         Click("Play");
         Assert.False(SoundManager.Instance.bgSound.isPlaying);
 

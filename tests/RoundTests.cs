@@ -22,6 +22,12 @@ public class RoundTests : GameTest
         game.Wait(1);
         Assert.True(obstacle.mesh.transform.position.z < position.z, "the obstacle comes down the stairs");
         Assert.True(CameraView.mainCamera.transform.position.y > cameraHeight + 2.5f, "the camera follows the player up");
+        PutAhead(p => p.powerObject, true);
+        for (int stair = 4; stair <= 14; stair++) game.Tap(stair % 2 == 0);
+        // Twelve stairs are laid at the start; the ones above are those that fell, moved to the top.
+        string screen = Screen();
+        Assert.Contains("world: player on stair 14", screen);
+        Assert.Contains("[17:", screen);
     }
 
     [Fact]
@@ -72,6 +78,10 @@ public class RoundTests : GameTest
     public void ObstaclesLasersBladesAndSpikesEndTheRoundWithTheScoreAndBestOnTheGameOverPage()
     {
         Play();
+        Assert.False(SoundManager.Instance.spike.isPlaying);
+        PutAhead(p => p.spikeObject, true);
+        game.Wait(0.5f);
+        Assert.True(SoundManager.Instance.spike.isPlaying, "a spike sounds as it rises");
         game.Tap(false);
         game.Tap(true);
         DieOnSpike();
@@ -169,10 +179,13 @@ public class RoundTests : GameTest
     {
         Play();
         game.Tap(false);
+        game.Tap(true);
+        game.Tap(false);
         DieOnSpike();
         Click("Replay");
         Assert.Equal("GamePlay", game.Page);
         Assert.Contains("Score: 0", Screen());
+        Assert.All(GameManager.Instance.platformPool.GetComponentsInChildren<PlatformView>(), stair => Assert.Empty(stair.GetComponentsInChildren<Collider>()));
         Assert.True(UIGamePlay.Instance.GetComponentInChildren<Timer>() == null, "no timer outside a bonus round");
         DieOnSpike();
         Click("Home");
@@ -199,6 +212,8 @@ public class RoundTests : GameTest
         game.Wait(1);
         Assert.Equal("Menu", game.Page);
         Assert.Equal(1, Time.timeScale);
+        game.Back();
+        Assert.Contains("Title: EXIT", Screen());
     }
 
     [Fact]
@@ -208,8 +223,17 @@ public class RoundTests : GameTest
         Assert.Contains("tutorial: TUTORIAL", Screen());
         game.Back();
         Assert.False(GlobalData.isInPause, "the tutorial is not paused by the back key");
+        game.Wait(0.1f);
+        string screen = Screen();
+        Assert.Contains("tap: TAP", screen);
+        Assert.DoesNotContain("TUTORIAL", screen);
+        game.Wait(1);
+        Assert.Contains("tutorial: TUTORIAL", Screen());
         game.Tap(true);
-        Assert.DoesNotContain("TUTORIAL", Screen());
+        game.Wait(1);
+        screen = Screen();
+        Assert.DoesNotContain("TUTORIAL", screen);
+        Assert.DoesNotContain("TAP", screen);
         DieOnSpike();
         Click("Replay");
         Assert.DoesNotContain("TUTORIAL", Screen());

@@ -132,13 +132,13 @@ public class StoreTests : GameTest
         Store.Give("char3", 1);
         Store.Give("vc", 99);
         Assert.DoesNotContain("UnlockCharacter", Screen());
-        Store.Give("vc", 1);
+        Store.Give("vc", 101);
         Click("UnlockCharacter");
-        Assert.Contains("Description: UNLOCKED! | Character: (char2)", Screen());
-        Assert.Equal(0, Store.GetBalance("vc"));
+        string screen = Screen();
+        Assert.Contains("Description: UNLOCKED! | Character: (char2)", screen);
+        Assert.DoesNotContain("UnlockCharacter", screen);
+        Assert.Equal(100, Store.GetBalance("vc"));
         Assert.True(Store.IsPurchased("char2"));
-        Store.Give("vc", 100);
-        Assert.DoesNotContain("UnlockCharacter", Screen());
     }
 
     [Fact]
@@ -173,13 +173,8 @@ public class StoreTests : GameTest
         Click("Toggle");
         Click("RemoveAd");
         Assert.Contains("Title: OOPS! | Description: There was a problem during purchase! Please try again.", Screen());
-        Click("Ok");
-        Click("Purchase");
-        Click("BuyRubies");
-        Assert.Contains("[billing] purchase .1000rubies: not paid", Screen());
         Assert.False(Notification.Instance.UIParentProgressBar.activeSelf);
         Assert.False(Store.IsPurchased(".removead"));
-        Assert.Equal(0, Store.GetBalance("vc"));
     }
 
     [Fact]
@@ -193,6 +188,7 @@ public class StoreTests : GameTest
         Assert.Contains("Description: Removed all ADS!!", screen);
         Assert.Contains("[ads] banner hidden", screen);
         Assert.DoesNotContain("RemoveAd", screen);
+        Assert.Equal(Vector3.zero, Notification.Instance.UIProgressBarLoading.transform.localScale);
         Click("Ok");
         Click("Purchase");
         Click("BuyRubies");

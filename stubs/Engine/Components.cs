@@ -114,9 +114,29 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
+    /// <summary>Plays one looping clip of clipLength seconds, which moves nothing but sends its events to its object.</summary>
     public class Animator : Behaviour
     {
+        public float clipLength = 1;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        internal float clipTime;
+
         public void SetTrigger(string name) { Debug.Log("[animation] " + gameObject.name + ": " + name); }
+
+        internal void Step(float dt)
+        {
+            float from = clipTime;
+            clipTime += dt;
+            foreach (AnimationEvent animationEvent in events)
+                if (from < animationEvent.time && animationEvent.time <= clipTime) SendMessage(animationEvent.functionName, SendMessageOptions.RequireReceiver);
+            if (clipTime >= clipLength) clipTime -= clipLength;
+        }
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
     }
 
     public class Collider : Behaviour

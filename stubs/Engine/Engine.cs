@@ -56,6 +56,8 @@ namespace UnityEngine
             RunStarts();
             if (Time.deltaTime > 0) Physics(Time.deltaTime);
             foreach (MonoBehaviour behaviour in Behaviours()) if (behaviour.started && behaviour.isActiveAndEnabled) Call(behaviour, "Update");
+            foreach (Animator animator in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Animator>().ToList())
+                if (animator.isActiveAndEnabled) animator.Step(Time.deltaTime);
             RunCoroutines();
             foreach (MonoBehaviour behaviour in Behaviours()) if (behaviour.started && behaviour.isActiveAndEnabled) Call(behaviour, "LateUpdate");
             foreach (Object obj in destroyQueue.ToArray()) DestroyNow(obj);
@@ -138,11 +140,15 @@ namespace UnityEngine
         static void Deactivate(List<GameObject> wereActive)
         {
             foreach (GameObject o in wereActive)
+            {
+                // An animator starts its clip again when its object comes back.
+                foreach (Animator animator in o.components.OfType<Animator>()) animator.clipTime = 0;
                 foreach (MonoBehaviour behaviour in o.components.OfType<MonoBehaviour>().ToArray())
                 {
                     behaviour.StopAllCoroutines();
                     if (behaviour.awoken && behaviour.enabled) Call(behaviour, "OnDisable");
                 }
+            }
         }
 
         internal static void Enable(MonoBehaviour behaviour)
