@@ -37,22 +37,24 @@ public class AdService : MonoBehaviour
     [SerializeField]
     private float lastBestPercentage = 0.6f;
 
-    BannerView bannerView;
-    InterstitialAd interstitialAd;
-    RewardBasedVideoAd rewardBasedVideoAd;
-    Action<bool> isVideoFinished;
+    // The ad objects and the pending video callback are static: Init runs once, and the copy of a
+    // reloaded scene goes on with them.
+    static BannerView bannerView;
+    static InterstitialAd interstitialAd;
+    static RewardBasedVideoAd rewardBasedVideoAd;
+    static Action<bool> isVideoFinished;
 
-    bool isInterstitialAdEventSet;
-    bool isVideoAdEventSet;
-    bool isRewardEventFired;
+    static bool isInterstitialAdEventSet;
+    static bool isVideoAdEventSet;
+    static bool isRewardEventFired;
 
     int lastGameCounter;
 
     float lastAdTimeCounter;
 
     /// <summary>
-    /// Only the first instance is stored. Every static method goes through Instance, so later
-    /// copies are never used.
+    /// Only the first instance is stored, until a scene reload destroys it and the new scene's copy
+    /// takes its place.
     /// </summary>
     void Awake()
     {
@@ -102,7 +104,10 @@ public class AdService : MonoBehaviour
 
     private void FetchInterstitalAd()
     {
+        // Each new interstitial needs its own close handler.
         interstitialAd = new InterstitialAd(GetInterstitialID());
+        isInterstitialAdEventSet = false;
+        InitInterstitalAdEvents();
 
         interstitialAd.LoadAd(new AdRequest.Builder().Build());
         AppLovin.PreloadInterstitial();
@@ -113,7 +118,7 @@ public class AdService : MonoBehaviour
         if (!isInterstitialAdEventSet)
         {
             interstitialAd.OnAdClosed += OnInterstitialAdClosed;
-            isInterstitialAdEventSet = false;
+            isInterstitialAdEventSet = true;
         }
     }
     
@@ -129,9 +134,9 @@ public class AdService : MonoBehaviour
         { 
 
             rewardBasedVideoAd.OnAdRewarded += OnAdRewarded;
-            // Closing the Google video also reports true. isRewardEventFired lets only the first
-            // of reward or close reach the callback.
-            rewardBasedVideoAd.OnAdClosed += OnAdRewarded;
+            // Closing the Google video reports false. isRewardEventFired lets only the first of
+            // reward or close reach the callback, so a close after the reward is ignored.
+            rewardBasedVideoAd.OnAdClosed += OnVideoAdClosed;
             // AppLovin events reach onAppLovinEventReceived through this object's name, so
             // renaming the GameObject or that method cuts them off.
             AppLovin.SetUnityAdListener(gameObject.name);
@@ -192,9 +197,9 @@ public class AdService : MonoBehaviour
          VideoFinished(true);
     }
 
-    private void OnAdRewarded(object sender, EventArgs e)
+    private void OnVideoAdClosed(object sender, EventArgs e)
     {
-         VideoFinished(true);
+         VideoFinished(false);
     }
     
     /// <summary>
@@ -213,17 +218,29 @@ public class AdService : MonoBehaviour
 
     string GetBannerID()
     {
+#if UNITY_IOS
+        return iOSBannerID;
+#else
         return androidBannerID;
+#endif
     }
 
     string GetInterstitialID()
     {
+#if UNITY_IOS
+        return iOSInterstitalID;
+#else
         return androidInterstitalID;
+#endif
     }
 
     string GetVideoID()
     {
+#if UNITY_IOS
+        return iOSVideoID;
+#else
         return androidVideoID;
+#endif
     }
 
     /// <summary>
@@ -246,7 +263,7 @@ public class AdService : MonoBehaviour
 
     public static void ShowBannerAd()
     {
-            Instance.bannerView.Show();  
+            bannerView.Show();  
     }
 
     /// <summary>
@@ -261,9 +278,9 @@ public class AdService : MonoBehaviour
         }
         else
         {
-            if (Instance.interstitialAd.IsLoaded())
+            if (interstitialAd.IsLoaded())
             {
-                Instance.interstitialAd.Show();
+                interstitialAd.Show();
             }
 
         }
@@ -276,24 +293,24 @@ public class AdService : MonoBehaviour
         {
             // The flag and callback are set only when a video will really show, so a pending
             // callback is otherwise kept.
-            Instance.isRewardEventFired = false;
-             Instance.isVideoFinished = isVideoFinished;
+            isRewardEventFired = false;
+             AdService.isVideoFinished = isVideoFinished;
             AppLovin.ShowRewardedInterstitial(); 
         }
         else
         {
-            if (Instance.rewardBasedVideoAd.IsLoaded())
+            if (rewardBasedVideoAd.IsLoaded())
             {
-                Instance.isRewardEventFired = false;
-                Instance.isVideoFinished = isVideoFinished;
-                Instance.rewardBasedVideoAd.Show(); 
+                isRewardEventFired = false;
+                AdService.isVideoFinished = isVideoFinished;
+                rewardBasedVideoAd.Show(); 
             }
         }
     }
 
     public static void HideBannerAd()
     {
-         Instance.bannerView.Hide();
+         bannerView.Hide();
     }
     
     /// <summary>
@@ -324,7 +341,7 @@ public class AdService : MonoBehaviour
 
     public static bool IsVideoAvailable()
     {
-        return (AppLovin.IsIncentInterstitialReady() || Instance.rewardBasedVideoAd.IsLoaded());
+        return (AppLovin.IsIncentInterstitialReady() || rewardBasedVideoAd.IsLoaded());
     }
 
     void Update()

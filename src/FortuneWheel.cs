@@ -91,7 +91,7 @@ public class FortuneWheel : MonoBehaviour
             // applied negative.
             rb.AddTorque(-Random.Range(45, 55), ForceMode2D.Impulse);
         }
-        else
+        else if (Store.GetBalance("vc") < 100)
         {
             NotEnoughCurrency();
         }

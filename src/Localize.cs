@@ -165,11 +165,8 @@ public class Localize : MonoBehaviour
     /// </summary>
     public string GetTextWithVariableKey(string key)
     {
-        // The lambda reads the parameter, so the name returned is "key" whatever value is passed.
         // An absent entry throws KeyNotFoundException.
-        var name = GetMemberName<string>(() => key); ; // Get the name of the variable and compare with Strings Values example : Messages.Congrats
-
-        return currentLanguageKeyPair[name];
+        return currentLanguageKeyPair[key];
     }
 
     public string GetTextValue(string key)

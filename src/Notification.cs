@@ -293,12 +293,11 @@ public class Notification : MonoBehaviour
 
     public void Submit(bool loadMainMenu = false)
     {
-        // isClicked blocks double taps until the close callback resets it; if closing is skipped
-        // because a fade is busy, the callback never runs and the flag stays set.
+        // isClicked blocks double taps until the close callback resets it.
         if (!isClicked)
         {
             isClicked = true;
-            if (CURRENT_ACTION == TYPE.SUCCESS)
+            if (CURRENT_ACTION == TYPE.SUCCESS || CURRENT_ACTION == TYPE.RUBY)
             {
                 ClosePopUp(isClosed =>
 				{
@@ -334,11 +333,12 @@ public class Notification : MonoBehaviour
                 ClosePopUp(isClosed =>
 				{
 					AnalyticsService.Report("Expert_Revival_Took_By_Video");
-                    // The revive happens right away, without waiting for the video result.
+                    // The revive waits for the video and comes only when it was watched to the end.
                     AdService.ShowVideoAd(isVideoFinished =>
                     {
+                        if (isVideoFinished)
+                            GameManager.Instance.DoRevive();
                     });
-					GameManager.Instance.DoRevive();
 					isClicked = false;
 				});
             }
@@ -429,9 +429,9 @@ public class Notification : MonoBehaviour
 
     IEnumerator _ClosingPopUp(Action<bool> isClosed)
     {
-		// If a fade is still running, the close does nothing and the callback never fires.
-		if (isNotificationFadeBusy) {
-			yield break;
+		// If a fade is still running, the close waits for it to end.
+		while (isNotificationFadeBusy) {
+			yield return null;
 		}
 
         RateApp.isNeedToShowRate = false;

@@ -113,15 +113,15 @@ public class ObstacleController : MonoBehaviour
 
     int GetObstacle()
     {
-        // A roughly 1 in 15 chance picks from prefab index 18 upward. Otherwise it picks from the
-        // low range.
+        // A roughly 1 in 15 chance picks from prefab index 18 upward. Otherwise it picks from 0
+        // to 17.
         if (Random.Range(0, 15) == 0)
         {
             return Random.Range(18, pool.prefabs.Length);
         }
         else
         {
-            return Random.Range(0, 17);
+            return Random.Range(0, 18);
         }
     }
 }

@@ -108,16 +108,19 @@ public class UIButton : MonoBehaviour
     public void Revive()
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);
+        // The revive waits for the video and comes only when it was watched to the end.
         AdService.ShowVideoAd(delegate(bool isVideoFinished) {
+            if (isVideoFinished)
+                GameManager.Instance.DoRevive();
 		});
-
-
-        GameManager.Instance.DoRevive();
     }
 
     public void WatchAd(int rubyCount)
     {
         AdService.ShowVideoAd(delegate(bool isVideoFinished) {
+            // A video closed early gives nothing.
+            if (!isVideoFinished)
+                return;
             // The popup always shows 25 and grants 25 "vc", whatever rubyCount is passed in.
             Notification.Instance.rubyCount.text = 25.ToString();
             SoundManager.Instance.PlaySound(SoundManager.Instance.celebrate);

@@ -1,5 +1,6 @@
 // Stand-in for the two ad SDKs, Google Mobile Ads and AppLovin: a plain ad network that loads when it has
-// fill, shows (logged) and closes at once; rewarded videos report their reward. A test may turn fill off.
+// fill, shows (logged) and closes at once; rewarded videos report their reward. A test may turn fill off, or have the
+// player close Google's video before its end.
 using System;
 using UnityEngine;
 
@@ -69,6 +70,9 @@ namespace GoogleMobileAds.Api
 
         public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
+        /// <summary>Whether the player closes the video before its end, with no reward; a test may set it.</summary>
+        public static bool closedEarly;
+
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -80,7 +84,7 @@ namespace GoogleMobileAds.Api
         {
             loaded = false;
             Debug.Log("[ads] video shown");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            if (!closedEarly) OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -111,6 +111,7 @@ public class MenuTests : GameTest
     {
         Assert.Equal("If you like the game, would you please leave a review?", Localize.Instance.GetTextValue("if_you_like_this_game"));
         Assert.Equal("", Localize.Instance.GetTextValue("no_such_key"));
+        Assert.Equal("RATE", Localize.Instance.GetTextWithVariableKey("rate"));
     }
 
     [Fact]
@@ -197,5 +198,21 @@ public class MenuTests : GameTest
         game.Wait(20);
         DieOnSpike();
         Assert.DoesNotContain("interstitial", Screen());
+    }
+
+    [Fact]
+    public void EachClosedGoogleInterstitialIsReplacedByOneThatCanShowInTurn()
+    {
+        Restart(() => AppLovin.fill = false);
+        Play();
+        game.Tap(false);
+        DieOnSpike();
+        for (int i = 0; i < 3; i++)
+        {
+            Click("Replay");
+            game.Wait(31);
+            DieOnSpike();
+            Assert.Contains("[ads] interstitial shown", Screen());
+        }
     }
 }

@@ -123,6 +123,12 @@ public class RoundTests : GameTest
         Assert.Contains("Score: 2", Screen());
         game.Tap(true);
         Assert.Contains("Score: 3", Screen());
+
+        Restart(() => { AppLovin.fill = false; RewardBasedVideoAd.closedEarly = true; });
+        Play();
+        DieOnSpike();
+        Click("Revive");
+        Assert.Equal("GameOver", game.Page);
     }
 
     [Fact]

@@ -50,6 +50,12 @@ public class StoreTests : GameTest
         Assert.Contains("Description: YOU WON | RubyCount: 25", screen);
         Assert.Contains("[ads] video shown", screen);
         Assert.Equal(25, Store.GetBalance("vc"));
+
+        Restart(() => { AppLovin.fill = false; RewardBasedVideoAd.closedEarly = true; });
+        Click("Fortune");
+        Click("WatchAd");
+        Assert.DoesNotContain("YOU WON", Screen());
+        Assert.Equal(25, Store.GetBalance("vc"));
     }
 
     [Fact]
@@ -145,8 +151,11 @@ public class StoreTests : GameTest
     public void TheFreeGiftIsOfferedTheFirstTimeThenEverySixHours()
     {
         Click("Close");
-        Click("FreeGift");
+        GameObject.Find("FreeGift").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.Contains("RubyCount: 25", Screen());
+        Click("Ok");
+        game.Wait(0.2f);
+        Assert.False(Notification.isOpened, "OK closes the pop-up while it still fades in");
         Assert.Equal(25, Store.GetBalance("vc"));
         Assert.DoesNotContain("FreeGift", Screen());
 
