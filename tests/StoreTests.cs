@@ -151,7 +151,8 @@ public class StoreTests : GameTest
     public void TheFreeGiftIsOfferedTheFirstTimeThenEverySixHours()
     {
         Click("Close");
-        GameObject.Find("FreeGift").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        // Pressed without the half second a click waits, so OK comes while the pop-up fades in.
+        game.Buttons().First(b => b.name == "FreeGift").onClick.Invoke();
         Assert.Contains("RubyCount: 25", Screen());
         Click("Ok");
         game.Wait(0.2f);
