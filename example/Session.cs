@@ -62,7 +62,7 @@ public class Session
     {
         GameObject shown = PopUpShown ? Notification.Instance.canvas : NewUpdateInfo.isOpen ? NewUpdateInfo.Instance.UpdateInfo : UI.Instance.currentActivePage;
         IEnumerable<Button> buttons = Under(shown).Select(go => go.GetComponent<Button>()).Where(b => b != null);
-        return shown.name == UI.Instance.purchasePrefab.name ? buttons.Concat(PurchaseManager.Insatnce.items.Select(i => i.GetComponent<Button>())) : buttons;
+        return shown.name == UI.Instance.purchasePrefab.name ? buttons.Concat(PurchaseManager.Instance.items.Select(i => i.GetComponent<Button>())) : buttons;
     }
 
     public string ScreenText()
@@ -84,7 +84,7 @@ public class Session
             screen.Append("\n");
         }
         if (Page == UI.Instance.purchasePrefab.name)
-            screen.Append("  shelf:" + string.Concat(PurchaseManager.Insatnce.items.Select(i => " " + i.name +
+            screen.Append("  shelf:" + string.Concat(PurchaseManager.Instance.items.Select(i => " " + i.name +
                 (i.locker.activeSelf ? " (locked)" : "") + (CharacterRotation.Instance.characterTransform == i.characterRotationT ? " (selected)" : ""))) + "\n");
         if (NewUpdateInfo.Instance.UpdateInfo.activeInHierarchy)
         {

@@ -81,10 +81,10 @@ public class GameManager : MonoBehaviour
         ScoreManager.SaveLastScore();
         ScoreManager.Instance.SaveHighScore();
 
-        StartCoroutine(Shoiwng());
+        StartCoroutine(ShowingGameOver());
     }
 
-    private IEnumerator Shoiwng()
+    private IEnumerator ShowingGameOver()
     {
         // The game-over panel opens after the Wait.one delay. Background music stops only then.
         yield return Wait.one;

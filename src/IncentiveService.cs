@@ -56,7 +56,7 @@ public class IncentiveService : MonoBehaviour
             freeOfferButton.SetActive(true);
         }
 
-        if (Store.GetBalance("vc") >= 100 && PurchaseManager.Insatnce.IsCharactersAvailable())
+        if (Store.GetBalance("vc") >= 100 && PurchaseManager.Instance.IsCharactersAvailable())
         {
             characterOfferButton.SetActive(true);
         }

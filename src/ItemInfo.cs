@@ -30,6 +30,6 @@ public class ItemInfo : MonoBehaviour
 
     public void Select()
     {
-        PurchaseManager.Insatnce.Select(this);
+        PurchaseManager.Instance.Select(this);
     }
 }

@@ -32,15 +32,15 @@ public class NativeActivity : MonoBehaviour {
 	/// <summary>
 	/// Results arrive asynchronously through the three static events, not as a return value.
 	/// </summary>
-	public static void RequestPremission(AndroidPermission permission){
+	public static void RequestPermission(AndroidPermission permission){
 		AndroidJavaClass permissionClass = new AndroidJavaClass ("com.ralvetro.unitynative.Permission");
 		permissionClass.CallStatic ("requestPermission", GetPermissionString (permission));
 	}
 
-	private static string GetPermissionString(AndroidPermission permittion){
+	private static string GetPermissionString(AndroidPermission permission){
 		// Enum member names must match the Android constant suffix exactly, e.g. CAMERA becomes
 		// "android.permission.CAMERA".
-		return "android.permission." + permittion.ToString ();
+		return "android.permission." + permission.ToString ();
 	}
 
 	void _OnPermissionGranted(string permission){

@@ -13,7 +13,7 @@ public class Navigation : MonoBehaviour {
     public Image loadingPanel;
 
     [HideInInspector] public bool isInLoading = false;
-    private bool isToEndAutomateically = false;
+    private bool isToEndAutomatically = false;
 
     void Awake() {
 
@@ -116,7 +116,7 @@ public class Navigation : MonoBehaviour {
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
 
-        if (isToEndAutomateically) {
+        if (isToEndAutomatically) {
 
             EndLoadingLevel();
         }
@@ -126,7 +126,7 @@ public class Navigation : MonoBehaviour {
 
         isInLoading = true;
 
-        isToEndAutomateically = autoEnd;
+        isToEndAutomatically = autoEnd;
 
         canvas.gameObject.SetActive(true);
 
@@ -151,7 +151,7 @@ public class Navigation : MonoBehaviour {
         // Reset to true so the next load ends by itself unless the caller opts out. isInLoading is
         // cleared last, so the back key and new loads stay blocked until the overlay has fully
         // faded out.
-        isToEndAutomateically = true;
+        isToEndAutomatically = true;
         isInLoading = false;
     }
 }

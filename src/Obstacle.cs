@@ -15,7 +15,7 @@ public class Obstacle : MonoBehaviour
     public Vector3 initObPos1, initObPos2;
     public int step;
     public GameObject mesh;
-    Vector3 targetPositon, startPosition, dir;
+    Vector3 targetPosition, startPosition, dir;
     float jumpTime;
     Quaternion currentRotation, targetRotation;
 
@@ -30,7 +30,7 @@ public class Obstacle : MonoBehaviour
     {
         // ZIG_ZAG passes false here and every other type passes true.
         startPosition = ObstacleController.Instance.GetSpawnPosition(type != ObstacleType.ZIG_ZAG);
-        targetPositon = startPosition;
+        targetPosition = startPosition;
 
         // Only ZIG_ZAG is placed here. The jumping types set their position in Jump, starting from
         // startPosition.
@@ -93,7 +93,7 @@ public class Obstacle : MonoBehaviour
             jumpTime += Time.deltaTime / jumpDuration;
             Vector3 jumpDirection = Vector3.up * Mathf.Sin(Mathf.PI * jumpTime);
             jumpDirection.y = jumpDirection.y < 0 ? 0 : jumpDirection.y;
-            transform.position = Vector3.Lerp(startPosition, targetPositon, jumpTime) + jumpDirection * jumpHeight;
+            transform.position = Vector3.Lerp(startPosition, targetPosition, jumpTime) + jumpDirection * jumpHeight;
             mesh.transform.localRotation = Quaternion.Slerp(currentRotation, targetRotation, jumpTime);
         }
         else
@@ -101,7 +101,7 @@ public class Obstacle : MonoBehaviour
             // The next jump starts where this one ended and aims one dir further on.
             jumpTime = 0f;
             startPosition = transform.position;
-            targetPositon += dir;
+            targetPosition += dir;
 
             currentRotation = mesh.transform.localRotation;
             if (type == ObstacleType.ZIG_ZAG_2)
@@ -110,7 +110,7 @@ public class Obstacle : MonoBehaviour
             {
                 // RANDOM_ROTATION picks a new x in [-2, 2) and a random tumble on each jump.
                 // ZIG_ZAG_2 flips 180° about x instead.
-                targetPositon.x = Random.Range(-2f, 2f);
+                targetPosition.x = Random.Range(-2f, 2f);
                 targetRotation = mesh.transform.localRotation * Quaternion.Euler(new Vector3(Random.Range(-180, 120), Random.Range(-180, 120), Random.Range(-180, 120)));
             }
         }

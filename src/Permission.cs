@@ -39,7 +39,7 @@ public class Permission : MonoBehaviour
         }
         else
         {
-            NativeActivity.RequestPremission(AndroidPermission.WRITE_EXTERNAL_STORAGE);
+            NativeActivity.RequestPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE);
         }
     }
 

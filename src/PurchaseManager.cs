@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PurchaseManager : MonoBehaviour
 {
-    public static PurchaseManager Insatnce;
+    public static PurchaseManager Instance;
 
     private const string SELECTED_CHARACTER_KEY = "SELECTED_CHARACTER";
     private const int CHARACTER_PRICE = 100;
@@ -16,9 +16,9 @@ public class PurchaseManager : MonoBehaviour
 
     void Awake()
     {
-        if (Insatnce == null)
+        if (Instance == null)
         {
-            Insatnce = this;
+            Instance = this;
         }
     }
 

@@ -18,7 +18,7 @@ public class StoreCredits : IStoreAssets
     {
         List<VirtualGood> goods = new List<VirtualGood>();
         goods.Add(new LifetimeVG("Remove Ads", "No more ads", ".removead", new PurchaseWithMarket(".removead", 1.99)));
-        for (int i = 0; i < PurchaseManager.Insatnce.items.Length; i++)
+        for (int i = 0; i < PurchaseManager.Instance.items.Length; i++)
         {
             goods.Add(new LifetimeVG("Character " + i, "A character to play with", "char" + i, new PurchaseWithVirtualItem("vc", CHARACTER_PRICE)));
         }

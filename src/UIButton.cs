@@ -139,7 +139,7 @@ public class UIButton : MonoBehaviour
     public void UnlockRandomCharacter()
     {
         // The returned info supplies the sprite shown in the unlock popup.
-        ItemInfo characterInfo = PurchaseManager.Insatnce.UnlockRandomCharacter();
+        ItemInfo characterInfo = PurchaseManager.Instance.UnlockRandomCharacter();
         Notification.Instance.characterImage.sprite = characterInfo.characterImage.sprite;
         Notification.Instance.OpenPopUp(Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.congratulation)), Localize.Instance.GetTextValue("unlocked"), Notification.TYPE.CHARACTER_UNLOCK, false);
         SoundManager.Instance.PlaySound(SoundManager.Instance.celebrate);
