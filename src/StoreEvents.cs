@@ -65,7 +65,7 @@ public class StoreEvents : MonoBehaviour {
 		}
 	}
 
-	void OnItemPurchased(PurchasableVirtualItem pv, string s) {
+	void OnItemPurchased(PurchasableVirtualItem pv, string payload) {
 		
 		// Hidden for every purchased item, including IDs that never showed the bar.
 		Notification.Instance.HideProgressBar();
@@ -81,7 +81,7 @@ public class StoreEvents : MonoBehaviour {
 		}
 	}
 
-	void OnCurrencyBalanceChanged(VirtualCurrency vc, int amount, int am) {
+	void OnCurrencyBalanceChanged(VirtualCurrency vc, int balance, int amountAdded) {
 		// Always reads the "vc" balance, whichever currency the event reports.
 		UIPurchasePageCurrency.UpdateCurrency(Store.GetBalance("vc"));
 
