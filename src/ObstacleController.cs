@@ -85,12 +85,12 @@ public class ObstacleController : MonoBehaviour
     void Spawn()
     {
         currentActiveObstacles++;
-        var a = pool.Pool(pool.prefabs[GetObstacle()]);
-        a.transform.position = spawnTransform.position;
-        pool.SetActiveInScope(a, true);
+        var obstacleObject = pool.Pool(pool.prefabs[GetObstacle()]);
+        obstacleObject.transform.position = spawnTransform.position;
+        pool.SetActiveInScope(obstacleObject, true);
 
-        Obstacle o = a.GetComponent<Obstacle>();
-        obstacleList.Add(o);
+        Obstacle obstacle = obstacleObject.GetComponent<Obstacle>();
+        obstacleList.Add(obstacle);
 
         UpdateObstacleCount();
     }
@@ -101,7 +101,7 @@ public class ObstacleController : MonoBehaviour
         // Otherwise x is random within plus or minus 2.3.
         var rand = Random.Range(0, 2) == 0;
         var pos = platformTiling.lastPosition;
-        if (rand && isToSpawnFromPlayerX == true) pos.x = PlayerView.Instance.transform.position.x;
+        if (rand && isToSpawnFromPlayerX) pos.x = PlayerView.Instance.transform.position.x;
         else pos.x = Random.Range(-2.3f, 2.3f);
         return pos;
     }
