@@ -21,7 +21,6 @@ public class Fortune : MonoBehaviour
     public static Fortune Instance;
     private System.Action<int> isFinished;
 
-    private Vector3 zero = new Vector3(0, 0, 0);
     private GameObject lastCollidedPart;
     private bool isToCheckWheel;
     public bool isStartedRotating;
@@ -104,7 +103,7 @@ public class Fortune : MonoBehaviour
 
         // At 60 fps the blend factor is about 0.17 per frame, so the tick-bent hook eases back to
         // upright within a few frames.
-        hook.transform.localRotation = Quaternion.Slerp(hook.transform.localRotation, Quaternion.Euler(zero), Time.deltaTime / 0.1f);
+        hook.transform.localRotation = Quaternion.Slerp(hook.transform.localRotation, Quaternion.Euler(PV.V_0_0_0), Time.deltaTime / 0.1f);
     }
 
     public void OnColliderStay(Collider colliderInfo)

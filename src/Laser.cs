@@ -8,7 +8,6 @@ public class Laser : MonoBehaviour
     public MeshRenderer mr;
     public AudioSource sound;
     bool isToCheck = false;
-    WaitForSeconds wait = new WaitForSeconds(1f);
     /// <summary>
     /// Loop: the collider and lethal check are on while the laser fades in. After 1 s the check
     /// stops, the beam flickers and fades out, and after another 1 s the cycle repeats.
@@ -31,7 +30,7 @@ public class Laser : MonoBehaviour
 
             boxCollider.enabled = false;
 
-            yield return wait;
+            yield return Wait.one;
             sound.Stop();
             isToCheck = false;
 
@@ -40,7 +39,7 @@ public class Laser : MonoBehaviour
             yield return StartCoroutine(Fade(0.5f));
             yield return StartCoroutine(Fade(0.9f));
             yield return StartCoroutine(Fade(0f));
-            yield return wait;
+            yield return Wait.one;
         }
     }
 
