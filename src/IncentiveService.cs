@@ -51,7 +51,7 @@ public class IncentiveService : MonoBehaviour
 
         // Short-circuit: while the first-time offer is pending, IsToShowDailyOffer is not called,
         // so DAILY_OFFER_TIME stays unset.
-        if ((IsToShowFirstTimeFreeOffer() || IsToShowDailyOffer()))
+        if (IsToShowFirstTimeFreeOffer() || IsToShowDailyOffer())
         {
             freeOfferButton.SetActive(true);
         }

@@ -93,12 +93,7 @@ public class Localize : MonoBehaviour
             keyValuePair.Add(keyVal);
         }
 
-        string[][] output = new string[keyValuePair.Count][];
-
-        for (int i = 0; i < output.Length; i++)
-        {
-            output[i] = keyValuePair[i];
-        }
+        string[][] output = keyValuePair.ToArray();
 
         int length = output.GetLength(0);
         string delimiter = ",";
@@ -129,17 +124,11 @@ public class Localize : MonoBehaviour
         PlayerPrefs.SetString(LANGUAGE_KEY, currentLanguage);
 
         // Lines are split on the platform's newline, and blank lines are dropped.
-        var lines = new string[GetAllText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length];
+        var lines = GetAllText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 
         for (int i = 0; i < lines.Length; i++)
         {
-            lines[i] = GetAllText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)[i];
-        }
-
-
-        for (int i = 0; i < lines.Length; i++)
-        {
-            string line = (string)lines[i];
+            string line = lines[i];
             // Splitting at the first comma only lets values hold commas: "Congrats,Well done,
             // friend" gives the key Congrats and the value "Well done, friend".
             string[] parts = line.Split(new[] { ',' }, 2);

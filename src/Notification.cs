@@ -63,7 +63,7 @@ public class Notification : MonoBehaviour
         // Callback fires after the two zoom steps, about 0.4 seconds.
         StartCoroutine(_ShowingProgressBar(isShown =>
         {
-            isShowing((isShown) ? true : false);
+            isShowing(isShown);
         }));
     }
 
@@ -287,7 +287,7 @@ public class Notification : MonoBehaviour
 
 		StartCoroutine(_ClosingPopUp(isClosed =>
         {
-            done((isClosed) ? true : false);
+            done(isClosed);
         }));
     }
 
@@ -481,7 +481,7 @@ public class Notification : MonoBehaviour
 
     IEnumerator _ZoomTo(GameObject gameObject, Vector3 scale, float duration)
     {
-        isNotificationZoomBusy = true; ;
+        isNotificationZoomBusy = true;
         Vector3 startScale = gameObject.transform.localScale;
         float t = 0.0f;
         while (t < 1.0f)

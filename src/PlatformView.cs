@@ -116,7 +116,7 @@ public class PlatformView : MonoBehaviour {
 	}
 
 	bool IsToShowBlade(){
-		if (bladeObject && count > min && !PlayerView.Instance.isInPowerMode && Random.Range(0,9) == 0 && !PlayerView.Instance.isInPowerMode)
+		if (bladeObject && count > min && !PlayerView.Instance.isInPowerMode && Random.Range(0,9) == 0)
 						return true;
 				return false;
 	}

@@ -21,8 +21,7 @@ public class RightToLeftTextFixer : MonoBehaviour
 
     void Start()
     {
-        var str = text.text;
-        text.text = ArabicFixer.Fix(str);
+        text.text = ArabicFixer.Fix(text.text);
 
     }
 }

@@ -102,11 +102,11 @@ public class UI : MonoBehaviour {
 	/// frame lands on position.
 	/// </summary>
 	public static IEnumerator MoveTo(Transform trans, Vector3 position, float duration){
-		Vector3 startPosition = trans.transform.localPosition;
+		Vector3 startPosition = trans.localPosition;
 		float t = 0;
 		while (t < 1){
 			t += Time.deltaTime / duration;
-			trans.transform.localPosition = Vector3.Lerp(startPosition, position, t);
+			trans.localPosition = Vector3.Lerp(startPosition, position, t);
 			yield return null;
 		}
 	}
@@ -148,7 +148,7 @@ public class UI : MonoBehaviour {
 		// The old page must be recorded as previous before currentActivePage is overwritten below.
 		HideCurrentPage(isToDestroy);
 
-		GameObject gUIpage = Instantiate(UIPagePrefab) as GameObject;
+		GameObject gUIpage = Instantiate(UIPagePrefab);
 		gUIpage.transform.SetParent(UICanvas.transform);
 		gUIpage.transform.localScale = UIPagePrefab.transform.localScale;
 		// Zero offsets stretch the new page to fill its parent canvas.
